@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.IO;
 using Microsoft.Win32;
-using Microsoft.Office.Core;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Windows.Forms;
 
@@ -528,7 +527,7 @@ namespace TunnelPlus
             if (!string.IsNullOrEmpty(outMacroStr) && !string.IsNullOrEmpty(fieldFormat))
             { macroStr = outMacroStr + m_Macro_FldSep + fieldFormat; }
             else
-            { macroStr = outMacroStr + fieldFormat; }
+            { macroStr = outMacroStr; }
 
             return outVal;
         }

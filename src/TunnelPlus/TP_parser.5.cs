@@ -2,8 +2,6 @@ using Microsoft.Office.Interop.Excel;
 using OxyCalcLibrary;
 using System;
 using System.IO;
-using static OxyCalcLibrary.roadContexts;
-using static OxyCalcLibrary.roadDataElements;
 
 namespace TunnelPlus
 {

@@ -22,7 +22,7 @@ namespace Microsoft.Office.Interop.Excel
         /// </summary>
         [IndexerName("_Default")]
         [DispId(0)]
-        object this[[Optional][In][MarshalAs(UnmanagedType.Struct)] object RowIndex, [Optional][In][MarshalAs(UnmanagedType.Struct)] object ColumnIndex]
+        dynamic this[[Optional][In][MarshalAs(UnmanagedType.Struct)] object RowIndex, [Optional][In][MarshalAs(UnmanagedType.Struct)] object ColumnIndex]
         {
             [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
             [DispId(0)]
@@ -71,6 +71,34 @@ namespace Microsoft.Office.Interop.Excel
         [SpecialName]
         [DispId(6)]
         void set_Value([Optional][In][MarshalAs(UnmanagedType.Struct)] object RangeValueDataType, [Optional][In][MarshalAs(UnmanagedType.Struct)] object p1);
+
+        [DispId(6)]
+        dynamic Value
+        {
+            [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
+            [DispId(6)]
+            [return: MarshalAs(UnmanagedType.Struct)]
+            get;
+            [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
+            [DispId(6)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.Struct)]
+            set;
+        }
+
+        [DispId(1388)]
+        dynamic Value2
+        {
+            [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
+            [DispId(1388)]
+            [return: MarshalAs(UnmanagedType.Struct)]
+            get;
+            [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
+            [DispId(1388)]
+            [param: In]
+            [param: MarshalAs(UnmanagedType.Struct)]
+            set;
+        }
 
         [DispId(241)]
         Range Columns

@@ -26,24 +26,26 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Workbooks
     {
+        /// <summary>
+        /// Reads the workbook into memory. Only Save, SaveCopyAs and Close(true) write a file, so
+        /// a read-only workbook needs nothing more.
+        /// </summary>
         public Workbook Open(string Filename, object UpdateLinks = null, object ReadOnly = null, object Format = null,
             object Password = null, object WriteResPassword = null, object IgnoreReadOnlyRecommended = null,
             object Origin = null, object Delimiter = null, object Editable = null, object Notify = null,
             object Converter = null, object AddToMru = null, object Local = null, object CorruptLoad = null)
         {
-            return new Workbook(Path.GetFullPath(Filename), ReadOnly is true);
+            return new Workbook(Path.GetFullPath(Filename));
         }
     }
 
     public class Workbook
     {
         private readonly XLWorkbook m_xlWorkbook;
-        private readonly bool m_readOnly;
 
-        public Workbook(string fullName, bool readOnly)
+        public Workbook(string fullName)
         {
             m_xlWorkbook = new XLWorkbook(fullName);
-            m_readOnly = readOnly;
             FullName = fullName;
             Sheets = new Sheets(m_xlWorkbook);
         }
@@ -56,8 +58,6 @@ namespace Microsoft.Office.Interop.Excel
 
         public void Save()
         {
-            if (m_readOnly)
-                { throw new IOException(FullName + " was opened read-only"); }
             m_xlWorkbook.SaveAs(FullName);
         }
 

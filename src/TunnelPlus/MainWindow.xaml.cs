@@ -79,7 +79,7 @@ namespace TunnelPlus
             // fonti input
             string filein;
             // GetFullPath throws on an empty or malformed path; the empty fallback makes the
-            // File.Exists check below fail and report it.
+            // checks below fail and report it.
             try { filein = System.IO.Path.GetFullPath(textBox_inFile.Text); } catch { filein = ""; }
 
             string fileout;
@@ -120,7 +120,8 @@ namespace TunnelPlus
                 return null;
             }
 
-            string outfolder = System.IO.Path.GetDirectoryName(fileout);
+            string outfolder;
+            try { outfolder = System.IO.Path.GetDirectoryName(fileout); } catch { outfolder = ""; }
             if (System.IO.Directory.Exists(outfolder) == false)
             {
                 System.Windows.MessageBox.Show("Invalid Output file folder: " + outfolder,
@@ -286,6 +287,9 @@ namespace TunnelPlus
             button_Open_Click(sender, e);
             button_ExpandMacro_Click(sender, e);
             button_DoCalcJob_Click(sender, e);
+            // A started calculation turns Start back on in OnCalcEnd; otherwise it is turned on here.
+            if (myCalcThread == null)
+                button_Start.IsEnabled = true;
         }
 
         /// <summary>
@@ -300,6 +304,7 @@ namespace TunnelPlus
 
             myCalcThread = null;
             button_Stop.IsEnabled = false;
+            button_Start.IsEnabled = true;
             // The bar is forced to full even if the last progress report was lower.
             ProgressBar_Calcolo.Value = ProgressBar_Calcolo.Maximum;
 
@@ -332,6 +337,8 @@ namespace TunnelPlus
                 }
 
                 myCalcThread.Abort();
+                // The worker must be gone before the clean-up below releases what it uses.
+                myCalcThread.Join();
             }
 
             // Releases the parser's resources before the settings are saved.

@@ -19,11 +19,18 @@ namespace TunnelPlus
             //apro la spreadsheet
             Object oMissing = System.Reflection.Missing.Value;
             // Opens read-only (third argument true) so the check file is never modified and the
-            // later Close(false) discards nothing.
-            locExcelWb = m_myExcelApp.Workbooks.Open(
-                percorsoChkPath, 0, true, 5, oMissing,
-                oMissing, false, XlPlatform.xlWindows, oMissing,
-                false, false, oMissing, false, false, false);
+            // later Close(false) discards nothing. A file that cannot be opened returns false.
+            try
+            {
+                locExcelWb = m_myExcelApp.Workbooks.Open(
+                    percorsoChkPath, 0, true, 5, oMissing,
+                    oMissing, false, XlPlatform.xlWindows, oMissing,
+                    false, false, oMissing, false, false, false);
+            }
+            catch
+            {
+                return false;
+            }
 
             if (locExcelWb is null)
                 return false;

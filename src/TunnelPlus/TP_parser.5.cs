@@ -76,18 +76,21 @@ namespace TunnelPlus
 
         /// <summary>
         /// Comparison is dynamic and keyed on the type of okValue: a double expected value rounds
-        /// both sides to 2 decimals, so 3.456 and 3.4649 both become 3.46 and match.
+        /// both sides to 2 decimals, so 3.456 and 3.4649 both become 3.46 and match, and fails
+        /// against an empty or text cell. A string expected value takes an empty cell as "".
         /// </summary>
         private bool checkValue(dynamic cellVal, dynamic okValue)
         {
             if (okValue is double)
             {
+                if (!(cellVal is double))
+                    return false;
                 cellVal = Math.Round(cellVal, 2);
                 okValue = Math.Round(okValue, 2);
             }
             else if (okValue is string)
             {
-                cellVal = cellVal.ToLower().Trim();
+                cellVal = ("" + cellVal).ToLower().Trim();
                 okValue = okValue.ToLower().Trim();
             }
             // Any other expected type falls through to a plain == on the dynamic values, with no

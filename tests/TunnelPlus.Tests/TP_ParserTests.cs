@@ -120,6 +120,10 @@ namespace TunnelPlus.Tests
                 ws.Cell(7, "C").Value = 1.5;
             });
             Assert.False(m_parser.TP_readCheckFile(new tunnelDataInput { checkFileName = noCurvePath }));
+
+            string notWorkbookPath = Path.Combine(m_dir, "notworkbook.xlsx");
+            File.WriteAllText(notWorkbookPath, "not a workbook");
+            Assert.False(m_parser.TP_readCheckFile(new tunnelDataInput { checkFileName = notWorkbookPath }));
         }
 
         [Fact]
@@ -239,9 +243,12 @@ namespace TunnelPlus.Tests
             Assert.Equal((double)XlRgbColor.rgbLightGreen, ws.Cells[15, "G"].Interior.Color);
 
             chk.Chk_Carr_Largh = 7.0;
+            // A negative result leaves its cell blank, which fails against a numeric reference.
+            results.Prj_Forn_Alt_HO = -1;
             args[2] = 2;
             CallPrivate(m_parser, "setDataOutputPrjChk_rowExcel", args);
             Assert.Equal((double)XlRgbColor.rgbRed, ws.Cells[16, "L"].Interior.Color);
+            Assert.Equal((double)XlRgbColor.rgbRed, ws.Cells[16, "S"].Interior.Color);
             Assert.Equal((double)XlRgbColor.rgbLightGreen, ws.Cells[16, "E"].Interior.Color);
             Assert.False(results.Chk_EsitoDatiPrj);
             Assert.Equal("[Chk Dati Progetto in Rosso]", results.Chk_log);

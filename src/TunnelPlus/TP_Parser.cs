@@ -194,10 +194,11 @@ namespace TunnelPlus
             outStr1              = outStr1.Trim();
             outStr2              = outStr2.Trim();
             // The folders are later joined by plain concatenation, so they must end in a
-            // backslash. The corrected text is written back to the sheet.
-            if (outStr1.EndsWith("\\") == false)
+            // backslash. The corrected text is written back to the sheet. A blank cell stays blank
+            // and fails the folder checks below.
+            if (outStr1 != "" && outStr1.EndsWith("\\") == false)
                 { outStr1 += "\\"; }
-            if (outStr2.EndsWith("\\") == false)
+            if (outStr2 != "" && outStr2.EndsWith("\\") == false)
                 { outStr2 += "\\"; }
             myWorksheet0.Range["N3"].Value2 = outStr1;
             myWorksheet0.Range["N4"].Value2 = outStr2;
@@ -348,7 +349,7 @@ namespace TunnelPlus
                 {
                     bool emptySp = String.IsNullOrWhiteSpace(SuppFuncs.getCellString(myWorksheet0, ii, "A"));
                     string mySpecialFile = SuppFuncs.getCellString(myWorksheet0, ii, "A");
-                    if (String.IsNullOrWhiteSpace(mySpecialFile) && !emptySp)
+                    if (emptySp)
                         { mySpecialFile = "*.*"; }
 
                     string specialFolder    = Path.GetDirectoryName(mySpecialFile);

@@ -1,10 +1,6 @@
 using System;
-using System.Drawing;
-using System.IO;
 using System.Threading;
-using System.Windows.Forms;
 using Excel = Microsoft.Office.Interop.Excel;
-using Point = System.Drawing.Point;
 
 namespace TunnelPlus
 {
@@ -38,9 +34,9 @@ namespace TunnelPlus
 
             // Project rows start at row 15 and end at the last used row of column A. If that row
             // is above 15, iNum is zero or negative and the loop does not run at all.
-            int lastRow = SuppFuncs.GetLastRow(lWs, "A");
+            int lastRow = SuppFuncs.GetLastRow(lWs, Globals.k_xls_Col_for_GetLastRow);
 
-            int iStRow = 15;
+            int iStRow = Globals.k_xls_firstRow;
             int iEndRow = lastRow;
             int iNum = iEndRow - iStRow + 1;
             // Without the TunnelPlus module registration, only the first three project rows are
@@ -56,21 +52,21 @@ namespace TunnelPlus
             {
                 // Row 1 of each range is sheet row 15. The helpers below take the 1-based iiNum as
                 // a row offset into these ranges.
-                Excel.Range in_set_V = lWs.Range[("A" + iStRow.ToString()), ("X" + iEndRow.ToString())];
-                Excel.Range out_set_V = lWs.Range[("Z" + iStRow.ToString()), ("CY" + iEndRow.ToString())];
-                Excel.Range prj_set_V = lWs.Range[("B" + iStRow.ToString()), ("X" + iEndRow.ToString())];
+                Excel.Range in_set_V = lWs.Range[Globals.k_xls_IN_firstCol + iStRow.ToString(), Globals.k_xls_IN_lastCol + iEndRow.ToString()];
+                Excel.Range out_set_V = lWs.Range[Globals.k_xls_OUT_firstCol + iStRow.ToString(), Globals.k_xls_OUT_lastCol + iEndRow.ToString()];
+                Excel.Range prj_set_V = lWs.Range[Globals.k_xls_OUT_Prj_firstCol + iStRow.ToString(), Globals.k_xls_OUT_Prj_lastCol + iEndRow.ToString()];
 
                 //
                 //Calcolo
                 //
 
-                String strItaly = SuppFuncs.getCellString(lWs, "E4");
+                String strCustomFormat = SuppFuncs.getCellString(lWs, Globals.k_xls_CustomFormat);
                 // Cell E4 selects between two column layouts for the limits and tolerances read
                 // below.
-                m_bCustom_WelraTo = (strItaly == "WelraTo");
+                m_bCustom_WelraTo = (strCustomFormat == "WelraTo");
 
-                String strCodTratta = SuppFuncs.getCellString(lWs, "N3");
-                String savePath = SuppFuncs.getCellString(lWs, "N4");
+                String projectFolder = SuppFuncs.getCellString(lWs, Globals.k_xls_pathProjects);
+                String checkFilesFolder = SuppFuncs.getCellString(lWs, Globals.k_xls_pathCheckFiles);
 
                 for (int iiNum = 1; iiNum <= iNum; iiNum++)
                 {
@@ -79,15 +75,15 @@ namespace TunnelPlus
                     {
                         OxyCalcLibrary.tunnelDataInput te_d = this.getDataInput_rowExcel(iiNum, ref in_set_V);
 
-                        // The code in N3 is put in front of the project name before the file name is
-                        // taken from it.
-                        te_d.lts4DprojectName = strCodTratta + te_d.lts4DprojectName;
+                        // The project folder in N3 is put in front of the project name before the file
+                        // name is taken from it.
+                        te_d.lts4DprojectName = projectFolder + te_d.lts4DprojectName;
                         String newFileName;
                         try
                         {
                             // GetFileNameWithoutExtension throws on illegal path characters under .NET
-                            // Framework. In that case the name becomes empty and only savePath plus
-                            // ".xlsx" is left.
+                            // Framework. In that case the name becomes empty and only checkFilesFolder
+                            // plus ".xlsx" is left.
                             newFileName = System.IO.Path.GetFileNameWithoutExtension(te_d.lts4DprojectName);
                         }
                         catch
@@ -106,15 +102,15 @@ namespace TunnelPlus
                         }
                         newFileName = newFileName.Trim();
 
-                        // savePath (N4) is joined as plain text, so it must end with a path separator.
+                        // checkFilesFolder (N4) is joined as plain text, so it must end with a path
+                        // separator.
                         // Example: "C:\chk\" + "Galleria Nord" gives "C:\chk\Galleria Nord.xlsx".
-                        newFileName = savePath + newFileName + ".xlsx";
+                        newFileName = checkFilesFolder + newFileName + ".xlsx";
 
                         te_d.checkFileName = newFileName;
                         te_d.bSavePdf = m_savePdf;
 
-                        int iiCol;
-                        iiCol = 14;
+                        int limitsRow = 14;
 
                         // All four sections are replaced with new objects for every row, so no values
                         // are carried over from the previous row.
@@ -123,197 +119,91 @@ namespace TunnelPlus
                             te_d.arrayTratti[iiTratto] = new OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput();
                         }
 
-                        OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w0 = te_d.arrayTratti[0];
-                        OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w1 = te_d.arrayTratti[1];
-                        OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w2 = te_d.arrayTratti[2];
-                        OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w3 = te_d.arrayTratti[3];
+                        OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput tratto1in = te_d.arrayTratti[0];
+                        OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput tratto2in = te_d.arrayTratti[1];
+                        OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput tratto3in = te_d.arrayTratti[2];
+                        OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput tratto4in = te_d.arrayTratti[3];
 
-                        // The WelraTo layout keeps all section-0 limits together in AD..BF, then the
-                        // tolerances for sections 1 to 3. The other layout mixes them, with section-0
+                        // The WelraTo layout keeps all section 1 limits together in AD..BF, then the
+                        // tolerances for sections 2 to 4. The other layout mixes them, with section 1
                         // limits split between AD/AH and BM..CG. Both layouts read the Ti over-limits
                         // from CK, CN and CQ.
                         if (m_bCustom_WelraTo)
                         {
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w30 = w0;
+                            tratto1in.PareteDx_UoT_UnderLimit = lWs.Cells[limitsRow, "AD"].value;
+                            tratto1in.PareteSx_UoT_UnderLimit = lWs.Cells[limitsRow, "AH"].value;
 
-                            w30.PareteDx_UoT_UnderLimit = lWs.Cells[iiCol, ("AD")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w31 = w0;
+                            tratto1in.PareteDx_AvTRatio_UnderLimit = lWs.Cells[limitsRow, "AL"].value;
+                            tratto1in.PareteSx_AvTRatio_UnderLimit = lWs.Cells[limitsRow, "AP"].value;
 
-                            w31.PareteSx_UoT_UnderLimit = lWs.Cells[iiCol, ("AH")].value;
+                            tratto1in.MarcDx_UoT_UnderLimit = lWs.Cells[limitsRow, "AT"].value;
+                            tratto1in.MarcSx_UoT_UnderLimit = lWs.Cells[limitsRow, "AX"].value;
 
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w32 = w0;
+                            tratto1in.MarcDx_AvTRatio_UnderLimit = lWs.Cells[limitsRow, "BB"].value;
+                            tratto1in.MarcSx_AvTRatio_UnderLimit = lWs.Cells[limitsRow, "BF"].value;
 
-                            w32.PareteDx_AvTRatio_UnderLimit = lWs.Cells[iiCol, ("AL")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w33 = w0;
+                            tratto2in.Osserv1_AvT_DownTolerance = lWs.Cells[limitsRow, "BL"].value;
+                            tratto2in.Osserv1_AvT_UpTolerance = lWs.Cells[limitsRow, "BM"].value;
+                            tratto2in.Osserv2_AvT_DownTolerance = lWs.Cells[limitsRow, "BN"].value;
+                            tratto2in.Osserv2_AvT_UpTolerance = lWs.Cells[limitsRow, "BO"].value;
+                            tratto2in.Osserv3_AvT_DownTolerance = lWs.Cells[limitsRow, "BP"].value;
+                            tratto2in.Osserv3_AvT_UpTolerance = lWs.Cells[limitsRow, "BQ"].value;
 
-                            w33.PareteSx_AvTRatio_UnderLimit = lWs.Cells[iiCol, ("AP")].value;
+                            tratto3in.Osserv1_AvT_DownTolerance = lWs.Cells[limitsRow, "BU"].value;
+                            tratto3in.Osserv1_AvT_UpTolerance = lWs.Cells[limitsRow, "BV"].value;
+                            tratto3in.Osserv2_AvT_DownTolerance = lWs.Cells[limitsRow, "BW"].value;
+                            tratto3in.Osserv2_AvT_UpTolerance = lWs.Cells[limitsRow, "BX"].value;
+                            tratto3in.Osserv3_AvT_DownTolerance = lWs.Cells[limitsRow, "BY"].value;
+                            tratto3in.Osserv3_AvT_UpTolerance = lWs.Cells[limitsRow, "BZ"].value;
 
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w34 = w0;
-
-                            w34.MarcDx_UoT_UnderLimit = lWs.Cells[iiCol, ("AT")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w35 = w0;
-
-                            w35.MarcSx_UoT_UnderLimit = lWs.Cells[iiCol, ("AX")].value;
-
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w36 = w0;
-
-                            w36.MarcDx_AvTRatio_UnderLimit = lWs.Cells[iiCol, ("BB")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w37 = w0;
-
-                            w37.MarcSx_AvTRatio_UnderLimit = lWs.Cells[iiCol, ("BF")].value;
-
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w38 = w1;
-
-                            w38.Osserv1_AvT_DownTolerance = lWs.Cells[iiCol, ("BL")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w39 = w1;
-
-                            w39.Osserv1_AvT_UpTolerance = lWs.Cells[iiCol, ("BM")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w40 = w1;
-
-                            w40.Osserv2_AvT_DownTolerance = lWs.Cells[iiCol, ("BN")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w41 = w1;
-
-                            w41.Osserv2_AvT_UpTolerance = lWs.Cells[iiCol, ("BO")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w42 = w1;
-
-                            w42.Osserv3_AvT_DownTolerance = lWs.Cells[iiCol, ("BP")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w43 = w1;
-
-                            w43.Osserv3_AvT_UpTolerance = lWs.Cells[iiCol, ("BQ")].value;
-
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w44 = w2;
-
-                            w44.Osserv1_AvT_DownTolerance = lWs.Cells[iiCol, ("BU")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w45 = w2;
-
-                            w45.Osserv1_AvT_UpTolerance = lWs.Cells[iiCol, ("BV")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w46 = w2;
-
-                            w46.Osserv2_AvT_DownTolerance = lWs.Cells[iiCol, ("BW")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w47 = w2;
-
-                            w47.Osserv2_AvT_UpTolerance = lWs.Cells[iiCol, ("BX")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w48 = w2;
-
-                            w48.Osserv3_AvT_DownTolerance = lWs.Cells[iiCol, ("BY")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w49 = w2;
-
-                            w49.Osserv3_AvT_UpTolerance = lWs.Cells[iiCol, ("BZ")].value;
-
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w50 = w3;
-
-                            w50.Osserv1_AvT_DownTolerance = lWs.Cells[iiCol, ("CD")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w51 = w3;
-
-                            w51.Osserv1_AvT_UpTolerance = lWs.Cells[iiCol, ("CE")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w52 = w3;
-
-                            w52.Osserv2_AvT_DownTolerance = lWs.Cells[iiCol, ("CF")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w53 = w3;
-
-                            w53.Osserv2_AvT_UpTolerance = lWs.Cells[iiCol, ("CG")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w54 = w3;
-
-                            w54.Osserv3_AvT_DownTolerance = lWs.Cells[iiCol, ("CH")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w55 = w3;
-
-                            w55.Osserv3_AvT_UpTolerance = lWs.Cells[iiCol, ("CI")].value;
-                            OxyCalcLibrary.tunnelDataInput ite = te_d;
-                            ite.Osserv1_Ti_OverLimit = lWs.Cells[iiCol, ("CK")].value;
-                            te_d.Osserv2_Ti_OverLimit = lWs.Cells[iiCol, ("CN")].value;
-                            te_d.Osserv3_Ti_OverLimit = lWs.Cells[iiCol, ("CQ")].value;
+                            tratto4in.Osserv1_AvT_DownTolerance = lWs.Cells[limitsRow, "CD"].value;
+                            tratto4in.Osserv1_AvT_UpTolerance = lWs.Cells[limitsRow, "CE"].value;
+                            tratto4in.Osserv2_AvT_DownTolerance = lWs.Cells[limitsRow, "CF"].value;
+                            tratto4in.Osserv2_AvT_UpTolerance = lWs.Cells[limitsRow, "CG"].value;
+                            tratto4in.Osserv3_AvT_DownTolerance = lWs.Cells[limitsRow, "CH"].value;
+                            tratto4in.Osserv3_AvT_UpTolerance = lWs.Cells[limitsRow, "CI"].value;
+                            te_d.Osserv1_Ti_OverLimit = lWs.Cells[limitsRow, "CK"].value;
+                            te_d.Osserv2_Ti_OverLimit = lWs.Cells[limitsRow, "CN"].value;
+                            te_d.Osserv3_Ti_OverLimit = lWs.Cells[limitsRow, "CQ"].value;
                         }
                         else
                         {
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w56 = w0;
+                            tratto1in.PareteDx_UoT_UnderLimit = lWs.Cells[limitsRow, "AD"].value;
 
-                            w56.PareteDx_UoT_UnderLimit = lWs.Cells[iiCol, ("AD")].value;
+                            tratto1in.MarcDx_UoT_UnderLimit = lWs.Cells[limitsRow, "AH"].value;
+                            tratto2in.Osserv1_AvT_DownTolerance = lWs.Cells[limitsRow, "AN"].value;
+                            tratto2in.Osserv1_AvT_UpTolerance = lWs.Cells[limitsRow, "AO"].value;
+                            tratto2in.Osserv2_AvT_DownTolerance = lWs.Cells[limitsRow, "AP"].value;
+                            tratto2in.Osserv2_AvT_UpTolerance = lWs.Cells[limitsRow, "AQ"].value;
+                            tratto2in.Osserv3_AvT_DownTolerance = lWs.Cells[limitsRow, "AR"].value;
+                            tratto2in.Osserv3_AvT_UpTolerance = lWs.Cells[limitsRow, "AS"].value;
 
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w58 = w0;
+                            tratto3in.Osserv1_AvT_DownTolerance = lWs.Cells[limitsRow, "AW"].value;
+                            tratto3in.Osserv1_AvT_UpTolerance = lWs.Cells[limitsRow, "AX"].value;
+                            tratto3in.Osserv2_AvT_DownTolerance = lWs.Cells[limitsRow, "AY"].value;
+                            tratto3in.Osserv2_AvT_UpTolerance = lWs.Cells[limitsRow, "AZ"].value;
+                            tratto3in.Osserv3_AvT_DownTolerance = lWs.Cells[limitsRow, "BA"].value;
+                            tratto3in.Osserv3_AvT_UpTolerance = lWs.Cells[limitsRow, "BB"].value;
 
-                            w58.MarcDx_UoT_UnderLimit = lWs.Cells[iiCol, ("AH")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w59 = w1;
+                            tratto4in.Osserv1_AvT_DownTolerance = lWs.Cells[limitsRow, "BF"].value;
+                            tratto4in.Osserv1_AvT_UpTolerance = lWs.Cells[limitsRow, "BG"].value;
+                            tratto4in.Osserv2_AvT_DownTolerance = lWs.Cells[limitsRow, "BH"].value;
+                            tratto4in.Osserv2_AvT_UpTolerance = lWs.Cells[limitsRow, "BI"].value;
+                            tratto4in.Osserv3_AvT_DownTolerance = lWs.Cells[limitsRow, "BJ"].value;
+                            tratto4in.Osserv3_AvT_UpTolerance = lWs.Cells[limitsRow, "BK"].value;
 
-                            w59.Osserv1_AvT_DownTolerance = lWs.Cells[iiCol, ("AN")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w60 = w1;
+                            tratto1in.MarcSx_UoT_UnderLimit = lWs.Cells[limitsRow, "BM"].value;
+                            tratto1in.PareteSx_UoT_UnderLimit = lWs.Cells[limitsRow, "BQ"].value;
 
-                            w60.Osserv1_AvT_UpTolerance = lWs.Cells[iiCol, ("AO")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w61 = w1;
+                            tratto1in.PareteDx_AvTRatio_UnderLimit = lWs.Cells[limitsRow, "BU"].value;
+                            tratto1in.PareteSx_AvTRatio_UnderLimit = lWs.Cells[limitsRow, "BY"].value;
 
-                            w61.Osserv2_AvT_DownTolerance = lWs.Cells[iiCol, ("AP")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w62 = w1;
+                            tratto1in.MarcDx_AvTRatio_UnderLimit = lWs.Cells[limitsRow, "CC"].value;
+                            tratto1in.MarcSx_AvTRatio_UnderLimit = lWs.Cells[limitsRow, "CG"].value;
 
-                            w62.Osserv2_AvT_UpTolerance = lWs.Cells[iiCol, ("AQ")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w63 = w1;
-
-                            w63.Osserv3_AvT_DownTolerance = lWs.Cells[iiCol, ("AR")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w64 = w1;
-
-                            w64.Osserv3_AvT_UpTolerance = lWs.Cells[iiCol, ("AS")].value;
-
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w65 = w2;
-
-                            w65.Osserv1_AvT_DownTolerance = lWs.Cells[iiCol, ("AW")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w66 = w2;
-
-                            w66.Osserv1_AvT_UpTolerance = lWs.Cells[iiCol, ("AX")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w67 = w2;
-
-                            w67.Osserv2_AvT_DownTolerance = lWs.Cells[iiCol, ("AY")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w68 = w2;
-
-                            w68.Osserv2_AvT_UpTolerance = lWs.Cells[iiCol, ("AZ")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w69 = w2;
-
-                            w69.Osserv3_AvT_DownTolerance = lWs.Cells[iiCol, ("BA")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w70 = w2;
-
-                            w70.Osserv3_AvT_UpTolerance = lWs.Cells[iiCol, ("BB")].value;
-
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w71 = w3;
-
-                            w71.Osserv1_AvT_DownTolerance = lWs.Cells[iiCol, ("BF")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w72 = w3;
-
-                            w72.Osserv1_AvT_UpTolerance = lWs.Cells[iiCol, ("BG")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w73 = w3;
-
-                            w73.Osserv2_AvT_DownTolerance = lWs.Cells[iiCol, ("BH")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w74 = w3;
-
-                            w74.Osserv2_AvT_UpTolerance = lWs.Cells[iiCol, ("BI")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w75 = w3;
-
-                            w75.Osserv3_AvT_DownTolerance = lWs.Cells[iiCol, ("BJ")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w76 = w3;
-
-                            w76.Osserv3_AvT_UpTolerance = lWs.Cells[iiCol, ("BK")].value;
-
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w77 = w0;
-
-                            w77.MarcSx_UoT_UnderLimit = lWs.Cells[iiCol, ("BM")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w57 = w0;
-
-                            w57.PareteSx_UoT_UnderLimit = lWs.Cells[iiCol, ("BQ")].value;
-
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w78 = w0;
-
-                            w78.PareteDx_AvTRatio_UnderLimit = lWs.Cells[iiCol, ("BU")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w79 = w0;
-
-                            w79.PareteSx_AvTRatio_UnderLimit = lWs.Cells[iiCol, ("BY")].value;
-
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w80 = w0;
-
-                            w80.MarcDx_AvTRatio_UnderLimit = lWs.Cells[iiCol, ("CC")].value;
-                            OxyCalcLibrary.tunnelDataInput.trattoTunnelDataInput w81 = w0;
-
-                            w81.MarcSx_AvTRatio_UnderLimit = lWs.Cells[iiCol, ("CG")].value;
-
-                            OxyCalcLibrary.tunnelDataInput ite2 = te_d;
-                            ite2.Osserv1_Ti_OverLimit = lWs.Cells[iiCol, ("CK")].value;
-                            te_d.Osserv2_Ti_OverLimit = lWs.Cells[iiCol, ("CN")].value;
-                            te_d.Osserv3_Ti_OverLimit = lWs.Cells[iiCol, ("CQ")].value;
+                            te_d.Osserv1_Ti_OverLimit = lWs.Cells[limitsRow, "CK"].value;
+                            te_d.Osserv2_Ti_OverLimit = lWs.Cells[limitsRow, "CN"].value;
+                            te_d.Osserv3_Ti_OverLimit = lWs.Cells[limitsRow, "CQ"].value;
                         }
                         //
                         //Scrittura
@@ -323,18 +213,18 @@ namespace TunnelPlus
 
                         // The file path is written before any check, so it shows up even for rows that
                         // fail.
-                        lWs.Cells[iiRow, ("AB")].Value = te_d.checkFileName;
+                        lWs.Cells[iiRow, Globals.k_xls_OUT_ChkFileName].Value = te_d.checkFileName;
 
                         String msgErr;
                         // The checks run in order, and each failure writes only its message to Z. Rows
                         // that fail here keep their previous AA status cell.
                         if (!this.TP_checkOpenedFile_Row(te_d, out msgErr))
                         {
-                            lWs.Cells[iiRow, ("Z")].Value = msgErr;
+                            lWs.Cells[iiRow, Globals.k_xls_OUT_Log].Value = msgErr;
                         }
                         else if (!this.TP_readCheckFile(te_d))
                         {
-                            lWs.Cells[iiRow, ("Z")].Value = "Errore nel ChkFile";
+                            lWs.Cells[iiRow, Globals.k_xls_OUT_Log].Value = "Errore nel ChkFile";
                         }
                         else
                         {
@@ -360,7 +250,7 @@ namespace TunnelPlus
                                 te_o.Chk_log += "[Chk_LumCurve]";
                                 bSavePdf = false;
                             }
-                            if (te_o.Chk_CounterTipiAppa > 5)
+                            if (te_o.Chk_CounterTipiAppa > Globals.k_max_tipi_appa)
                             {
                                 te_o.Chk_log += "[Chk_Tipi_Apparecchi(" + te_o.Chk_CounterTipiAppa.ToString() + ")]";
                                 bSavePdf = false;
@@ -368,9 +258,9 @@ namespace TunnelPlus
 
                             // The log is written after the tags above are added, so Z holds the full
                             // list.
-                            lWs.Cells[iiRow, ("Z")].Value = te_o.Chk_log;
+                            lWs.Cells[iiRow, Globals.k_xls_OUT_Log].Value = te_o.Chk_log;
 
-                            Excel.Range oSet = lWs.Cells[iiRow, "AA"];
+                            Excel.Range oSet = lWs.Cells[iiRow, Globals.k_xls_OUT_ChkDatiPrj];
 
                             if (bSavePdf)
                             {
@@ -385,12 +275,12 @@ namespace TunnelPlus
 
                             // Scrolls the sheet to the row just finished so progress is visible in
                             // Excel.
-                            lWs.Range["AL" + iiRow.ToString()].Show();
+                            lWs.Range[Globals.k_xls_OUT_runTimeShowCol1 + iiRow.ToString()].Show();
                         }
                     }
                     catch (System.Exception ex) when (!(ex is ThreadAbortException))
                     {
-                        lWs.Cells[(iiNum + iStRow) - 1, ("Z")].Value = ex.Message;
+                        lWs.Cells[(iiNum + iStRow) - 1, Globals.k_xls_OUT_Log].Value = ex.Message;
                     }
                     // Reported after every row, whether it passed or failed. Example: with iNum =
                     // 3 the values are 33.3, 66.7 and 100.

@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.IO;
-using Microsoft.Win32;
 using Excel = Microsoft.Office.Interop.Excel;
-using System.Windows.Forms;
 
 namespace TunnelPlus
 {
@@ -122,7 +120,7 @@ namespace TunnelPlus
 
             // The output copy is marked in E2 on the first sheet before it is saved.
             Excel.Worksheet  myWorksheet = (Excel.Worksheet)m_myWorkbook.Sheets[1];
-            myWorksheet.Range["E2"].Cells.Value2 = "Output";
+            myWorksheet.Range[Globals.k_xls_InOutText].Cells.Value2 = "Output";
             SuppFuncs.releaseObject(myWorksheet);
 
             // When the target is the open file, it is saved in place. Otherwise a copy is written
@@ -189,30 +187,30 @@ namespace TunnelPlus
             m_myExcelApp.Interactive = false;
             //en: Check the input file  it: Verifico il file di input
             Excel.Worksheet  myWorksheet0 = (Excel.Worksheet)m_myWorkbook.Sheets[1];
-            string     outStr1   = SuppFuncs.getCellString(myWorksheet0, "N3");
-            string     outStr2   = SuppFuncs.getCellString(myWorksheet0, "N4");
-            outStr1              = outStr1.Trim();
-            outStr2              = outStr2.Trim();
+            string     projectFolder    = SuppFuncs.getCellString(myWorksheet0, Globals.k_xls_pathProjects);
+            string     checkFilesFolder = SuppFuncs.getCellString(myWorksheet0, Globals.k_xls_pathCheckFiles);
+            projectFolder               = projectFolder.Trim();
+            checkFilesFolder            = checkFilesFolder.Trim();
             // The folders are later joined by plain concatenation, so they must end in a
             // backslash. The corrected text is written back to the sheet. A blank cell stays blank
             // and fails the folder checks below.
-            if (outStr1 != "" && outStr1.EndsWith("\\") == false)
-                { outStr1 += "\\"; }
-            if (outStr2 != "" && outStr2.EndsWith("\\") == false)
-                { outStr2 += "\\"; }
-            myWorksheet0.Range["N3"].Value2 = outStr1;
-            myWorksheet0.Range["N4"].Value2 = outStr2;
+            if (projectFolder != "" && projectFolder.EndsWith("\\") == false)
+                { projectFolder += "\\"; }
+            if (checkFilesFolder != "" && checkFilesFolder.EndsWith("\\") == false)
+                { checkFilesFolder += "\\"; }
+            myWorksheet0.Range[Globals.k_xls_pathProjects].Value2 = projectFolder;
+            myWorksheet0.Range[Globals.k_xls_pathCheckFiles].Value2 = checkFilesFolder;
 
-            int FirstDataRow = 15;
-            int LastDataRow  = SuppFuncs.GetLastRow(myWorksheet0, "A");
+            int FirstDataRow = Globals.k_xls_firstRow;
+            int LastDataRow  = SuppFuncs.GetLastRow(myWorksheet0, Globals.k_xls_Col_for_GetLastRow);
             // An empty data area is treated as one row. A blank first row is seeded with "*.*", so
             // the whole project folder gets listed.
             if (LastDataRow < FirstDataRow)
             {
                 LastDataRow = FirstDataRow;
                 // only the first time
-                if (string.IsNullOrWhiteSpace(SuppFuncs.getCellString(myWorksheet0, FirstDataRow, "A")))
-                    { myWorksheet0.Cells[FirstDataRow, "A"].Value = "*.*"; }
+                if (string.IsNullOrWhiteSpace(SuppFuncs.getCellString(myWorksheet0, FirstDataRow, Globals.k_macroPrjCol)))
+                    { myWorksheet0.Cells[FirstDataRow, Globals.k_macroPrjCol].Value = "*.*"; }
             }
             SuppFuncs.releaseObject(myWorksheet0);
 
@@ -226,22 +224,22 @@ namespace TunnelPlus
                 { m_Macro_FldSep = outSepStr; }
 
             // separatori del for
-            string outStep = SuppFuncs.getCellString(myWorksheet2, Globals.k_xls_MacroFor_To);
-            string outTo   = SuppFuncs.getCellString(myWorksheet2, Globals.k_xls_MacroFor_Step);
+            string outTo   = SuppFuncs.getCellString(myWorksheet2, Globals.k_xls_MacroFor_To);
+            string outStep = SuppFuncs.getCellString(myWorksheet2, Globals.k_xls_MacroFor_Step);
 
             // The range keywords are replaced only when both of them are set. Otherwise the
             // defaults stay in use.
-            if (!string.IsNullOrWhiteSpace(outStep) && !string.IsNullOrWhiteSpace(outTo))
+            if (!string.IsNullOrWhiteSpace(outTo) && !string.IsNullOrWhiteSpace(outStep))
             {
-                m_MacroFor_To   = outStep;
-                m_MacroFor_Step = outTo;
+                m_MacroFor_To   = outTo;
+                m_MacroFor_Step = outStep;
                 m_MacroFor_From = SuppFuncs.getCellString(myWorksheet2, Globals.k_xls_MacroFor_From);
             }
             SuppFuncs.releaseObject(myWorksheet2);
             //en: Restore Visible    it: Ripristino la visibilitÃ 
             m_myExcelApp.Interactive = true;
 
-            if (!Directory.Exists(outStr1))
+            if (!Directory.Exists(projectFolder))
             {
                 //en: Project Folder is not valid // not found.
                 //en: Check the cell N3
@@ -250,7 +248,7 @@ namespace TunnelPlus
                 System.Windows.MessageBox.Show(System.Windows.Application.Current.MainWindow, errMsgStr, "Warning", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return false;
             }
-            if (!Directory.Exists(outStr2))
+            if (!Directory.Exists(checkFilesFolder))
             {
                 //en: CheckFiles Folder is not valid // not found.
                 //en: Check the cell N4
@@ -293,8 +291,8 @@ namespace TunnelPlus
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             Excel.Worksheet  myWorksheet0 = (Excel.Worksheet)m_myWorkbook.Sheets[1];
 
-            int FirstDataRow = 15;
-            int LastDataRow = SuppFuncs.GetLastRow(myWorksheet0, "A");
+            int FirstDataRow = Globals.k_xls_firstRow;
+            int LastDataRow = SuppFuncs.GetLastRow(myWorksheet0, Globals.k_xls_Col_for_GetLastRow);
 
             /////////////////////////////////////
             // expand macro (#M#...)
@@ -302,7 +300,7 @@ namespace TunnelPlus
             for (int ii = FirstDataRow; ii <= LastDataRow; ii++)
             {
                 // Cancello gli errori
-                myWorksheet0.Cells[ii, "Z"] = "";
+                myWorksheet0.Cells[ii, Globals.k_xls_OUT_Log] = "";
 
                 // Parser of #M# Macro
                 // For all columns
@@ -329,10 +327,10 @@ namespace TunnelPlus
                         myWorksheet0.Range[myRange].Value2 = myMInValue;
 
                     }
-                    catch (Exception ex) {
+                    catch (Exception) {
                         // A failed column is marked in Z and the loop carries on, so one bad cell
                         // does not stop the other columns or rows.
-                        myWorksheet0.Cells[ii, "Z"] = "Macro Problem in Column " + myCol;
+                        myWorksheet0.Cells[ii, Globals.k_xls_OUT_Log] = "Macro Problem in Column " + myCol;
                     }
                     // spatialmente non per forza dovrebbe lanciare eccezioni
                     myWorksheet0.Range[myRange].Show();
@@ -342,13 +340,13 @@ namespace TunnelPlus
             ////////////
             // Duplicate
             ///////////
-            string speProjectFolder = SuppFuncs.getCellString(myWorksheet0, "N3");
+            string speProjectFolder = SuppFuncs.getCellString(myWorksheet0, Globals.k_xls_pathProjects);
             for (int ii = FirstDataRow; ii <= LastDataRow; ii++)
             {
                 try
                 {
-                    bool emptySp = String.IsNullOrWhiteSpace(SuppFuncs.getCellString(myWorksheet0, ii, "A"));
-                    string mySpecialFile = SuppFuncs.getCellString(myWorksheet0, ii, "A");
+                    bool emptySp = String.IsNullOrWhiteSpace(SuppFuncs.getCellString(myWorksheet0, ii, Globals.k_macroPrjCol));
+                    string mySpecialFile = SuppFuncs.getCellString(myWorksheet0, ii, Globals.k_macroPrjCol);
                     if (emptySp)
                         { mySpecialFile = "*.*"; }
 
@@ -377,15 +375,15 @@ namespace TunnelPlus
                                 ++LastDataRow;
                                 ++ii;
                             }
-                            myWorksheet0.Cells[ii, "A"] = specialFolder + myfile.Name;
+                            myWorksheet0.Cells[ii, Globals.k_macroPrjCol] = specialFolder + myfile.Name;
                         }
                 // end foreach files
                 }
                 catch (Exception)
-                    { myWorksheet0.Cells[ii, "Z"] = "Check the Project Folder or Files"; }
+                    { myWorksheet0.Cells[ii, Globals.k_xls_OUT_Log] = "Check the Project Folder or Files"; }
             } // end foreach row
 
-            LastDataRow = SuppFuncs.GetLastRow(myWorksheet0, "A");
+            LastDataRow = SuppFuncs.GetLastRow(myWorksheet0, Globals.k_xls_Col_for_GetLastRow);
 
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             //------
@@ -433,13 +431,13 @@ namespace TunnelPlus
 
             // Judge the format on Second format
             // Macro FOR ?
-            int newDomPos   = -1, macroFromLen = -1;
+            int newFromPos  = -1, macroFromLen = -1;
             int newStepPos  = -1, macroStepLen = -1;
             int newToPos    = -1, macroToLen   = -1;
 
             // set string positions
-            newDomPos     = outMacroStr.IndexOf(m_MacroFor_From, 0, StringComparison.OrdinalIgnoreCase);
-            macroFromLen  = newDomPos >= 0 ? newDomPos + m_MacroFor_From.Length: 0;
+            newFromPos    = outMacroStr.IndexOf(m_MacroFor_From, 0, StringComparison.OrdinalIgnoreCase);
+            macroFromLen  = newFromPos >= 0 ? newFromPos + m_MacroFor_From.Length: 0;
 
             newToPos      = outMacroStr.IndexOf(m_MacroFor_To, macroFromLen, StringComparison.OrdinalIgnoreCase);
             macroToLen    = newToPos >= 0 ? newToPos + m_MacroFor_To.Length: macroFromLen;
@@ -464,7 +462,7 @@ namespace TunnelPlus
             {
                 // substring
                 int newStartStrPos = 0;
-                if (newDomPos >= 0)
+                if (newFromPos >= 0)
                     { newStartStrPos = macroFromLen; }
                 string startStrFor = outMacroStr.Substring(newStartStrPos, newToPos - newStartStrPos);
                 string endStrFor   = outMacroStr.Substring(macroToLen, newStepPos - macroToLen);

@@ -1,12 +1,8 @@
 using System;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using System.Threading;
 using ZaldeNiaLibrary;
-using System.IO;
-using System.Windows.Forms;
-using TunnelPlus.Properties;
 
 namespace TunnelPlus
 {
@@ -195,17 +191,17 @@ namespace TunnelPlus
 
         private void Button_BrowseOUT_Click(object sender, RoutedEventArgs e)
         {
-            string inputFileNameAbsPath = textBox_outFile.Text;
+            string outputFileNameAbsPath = textBox_outFile.Text;
             //setta dialog apertura file
             Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog
             {
                 DefaultExt = ".xlsx", // Default file extension
                 Filter = "Excel Files (*.xlsx)|*.xlsx" // Filter files by extension
             };
-            if (String.IsNullOrEmpty(inputFileNameAbsPath) == false)
+            if (String.IsNullOrEmpty(outputFileNameAbsPath) == false)
             {
-                dlg.InitialDirectory = System.IO.Path.GetDirectoryName(inputFileNameAbsPath); //initial folder
-                dlg.FileName = System.IO.Path.GetFileNameWithoutExtension(inputFileNameAbsPath);
+                dlg.InitialDirectory = System.IO.Path.GetDirectoryName(outputFileNameAbsPath); //initial folder
+                dlg.FileName = System.IO.Path.GetFileNameWithoutExtension(outputFileNameAbsPath);
             }
 
             // Show save file dialog box
@@ -215,7 +211,7 @@ namespace TunnelPlus
             if (result == true)
             {
                 // apre il file nella textbox attraverso dialog select
-                inputFileNameAbsPath = dlg.FileName;
+                outputFileNameAbsPath = dlg.FileName;
                 textBox_outFile.Text = dlg.FileName;
                 // The save dialog has already asked about overwriting, so the second question is
                 // skipped.

@@ -32,11 +32,11 @@ namespace TunnelPlus
             }
             if (bCheckClass)
             {
-                cell.Value = "" + "✔";
+                cell.Value = "✔";
                 cell.Interior.Color = XlRgbColor.rgbLightGreen;
                 return;
             }
-            cell.Value = "" + "✘";
+            cell.Value = "✘";
             cell.Interior.Color = XlRgbColor.rgbRed;
             return;
         }
@@ -85,8 +85,8 @@ namespace TunnelPlus
             {
                 if (!(cellVal is double))
                     return false;
-                cellVal = Math.Round(cellVal, 2);
-                okValue = Math.Round(okValue, 2);
+                cellVal = Math.Round(cellVal, Globals.k_nDecCellChkRound);
+                okValue = Math.Round(okValue, Globals.k_nDecCellChkRound);
             }
             else if (okValue is string)
             {

@@ -17,8 +17,6 @@ namespace TunnelPlus
             ref Range myInRange)
         {
 
-            int nrOfCol = myInRange.Columns.Count;
-
             String TipoStrada = myGetVal_string(myInRange.Cells[row, 10].Value, "");
 
             // Columns are 1-based. Column 10 is left out here because it only sets oneWay. Blank

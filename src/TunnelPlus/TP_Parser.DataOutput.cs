@@ -1,5 +1,4 @@
 using System;
-using System.Windows;
 using Excel = Microsoft.Office.Interop.Excel;
 using OxyCalcLibrary;
 namespace TunnelPlus
@@ -15,9 +14,7 @@ namespace TunnelPlus
         /// </summary>
         private void setDataOutput_rowExcel(in OxyCalcLibrary.tunnelDataOutput myResults, in int row, ref Excel.Range myOutRange)
         {
-            int nColumns = myOutRange.Columns.Count;
             int iCol = 0;
-            iCol = 0;
             // The bare iCol++ before each write skips a column, so column 1 stays empty and the
             // text goes in column 2.
             iCol++; myOutRange.Cells[row, ++iCol] = "TODO Esito check Dati Progetto";

@@ -1,10 +1,5 @@
 using Microsoft.Office.Interop.Excel;
-using Microsoft.Win32;
 using OxyCalcLibrary;
-using System;
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Forms;
 
 namespace TunnelPlus
 {
@@ -18,7 +13,6 @@ namespace TunnelPlus
 		private void setDataOutputPrjChk_rowExcel(in ChkFileData chk, ref OxyCalcLibrary.tunnelDataOutput myResults, in int row, ref Range myOutRange)
 		{
 			int myColIncrementN = 1;
-			int myIterCols = myOutRange.Columns.Count;
 			bool myValueCheckbool = true;
 			int myColNum = 0;
 

@@ -9,13 +9,10 @@ namespace Microsoft.Office.Interop.Excel
     public class RangeClass : Range
     {
         private readonly IXLRange m_xlRange;
-        // Set on the range that Columns returns, whose Count is the number of columns.
-        private readonly bool m_bColumns;
 
-        public RangeClass(IXLRange xlRange, bool bColumns = false)
+        public RangeClass(IXLRange xlRange)
         {
             m_xlRange = xlRange;
-            m_bColumns = bColumns;
         }
 
         /// <summary>
@@ -92,9 +89,10 @@ namespace Microsoft.Office.Interop.Excel
 
         public Range Cells => this;
 
-        public Range Columns => new RangeClass(m_xlRange, true);
+        // One cell a column, so its Count is the number of columns.
+        public Range Columns => new RangeClass(m_xlRange.FirstRow().AsRange());
 
-        public int Count => m_bColumns ? m_xlRange.ColumnCount() : m_xlRange.RowCount() * m_xlRange.ColumnCount();
+        public int Count => m_xlRange.RowCount() * m_xlRange.ColumnCount();
 
         public int Row => m_xlRange.RangeAddress.FirstAddress.RowNumber;
 
